@@ -14,14 +14,14 @@ public class CanvasGameController : MonoBehaviour
     public Text counter2Text;
 
     private AudioManager audioManager;
-    private CountdownController countdownController;
+    private ArcadeCountdownController countdownController;
     private Text timeExitText;
 
     // Use this for initialization
     void Awake()
     {
         audioManager = GameObject.Find("AudioManager").GetComponent<AudioManager>();
-        countdownController = GameObject.Find("Countdown").GetComponent<CountdownController>();
+        countdownController = GameObject.Find("Countdown").GetComponent<ArcadeCountdownController>();
         timeExitText = GameObject.Find("MainMenuText").GetComponent<Text>();
 
         // Once the overlay has been dismissed, later loads start the countdown at once.
