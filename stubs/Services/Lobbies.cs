@@ -148,10 +148,6 @@ namespace Unity.Services.Lobbies
         public static LobbyService Instance { get; } = new LobbyService();
 
         private readonly List<Lobby> lobbies = new List<Lobby>();
-        // Each account's player data as the service last saw it (create or update), given back
-        // when that account joins a lobby.
-        private readonly Dictionary<string, Dictionary<string, PlayerDataObject>> knownPlayerData = new Dictionary<string, Dictionary<string, PlayerDataObject>>();
-        private readonly Random random = new Random();
 
         /// <summary>
         /// The caller becomes the host and the first player, with options.Player's data.
@@ -163,7 +159,6 @@ namespace Unity.Services.Lobbies
                 string playerId = SignedInPlayerId();
                 Player host = options != null && options.Player != null ? options.Player.Copy() : new Player();
                 host.Id = playerId;
-                Remember(host);
 
                 Lobby lobby = new Lobby
                 {
@@ -171,7 +166,7 @@ namespace Unity.Services.Lobbies
                     Name = lobbyName,
                     MaxPlayers = maxPlayers,
                     HostId = playerId,
-                    LobbyCode = NewLobbyCode(),
+                    LobbyCode = StandIn.Codes.New(code => lobbies.Exists(l => l.LobbyCode == code)),
                     Players = new List<Player> { host },
                     Data = options != null && options.Data != null ? new Dictionary<string, DataObject>(options.Data) : new Dictionary<string, DataObject>()
                 };
@@ -278,19 +273,17 @@ namespace Unity.Services.Lobbies
                     {
                         player.Data[entry.Key] = entry.Value;
                     }
-                    Remember(player);
                 }
                 return lobby;
             });
         }
 
         /// <summary>
-        /// Host/test-facing: forgets every lobby and every player's data.
+        /// Host/test-facing: forgets every lobby.
         /// </summary>
         public static void Reset()
         {
             Instance.lobbies.Clear();
-            Instance.knownPlayerData.Clear();
         }
 
         // Runs a request at once: a copy of the lobby it returns, or the LobbyServiceException it
@@ -318,10 +311,8 @@ namespace Unity.Services.Lobbies
             {
                 throw new LobbyServiceException(409, "The lobby is full.");
             }
-
-            Dictionary<string, PlayerDataObject> data;
-            knownPlayerData.TryGetValue(playerId, out data);
-            lobby.Players.Add(new Player(playerId, data == null ? null : new Dictionary<string, PlayerDataObject>(data)));
+            // Joined without options, as the game joins: the player has no data until it is updated.
+            lobby.Players.Add(new Player(playerId));
             return lobby;
         }
 
@@ -345,13 +336,6 @@ namespace Unity.Services.Lobbies
             return player;
         }
 
-        private void Remember(Player player)
-        {
-            if (player.Data != null)
-            {
-                knownPlayerData[player.Id] = new Dictionary<string, PlayerDataObject>(player.Data);
-            }
-        }
 
         private static string SignedInPlayerId()
         {
@@ -362,22 +346,6 @@ namespace Unity.Services.Lobbies
             return AuthenticationService.Instance.PlayerId;
         }
 
-        private string NewLobbyCode()
-        {
-            const string letters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
-            string code;
-            do
-            {
-                char[] chars = new char[6];
-                for (int i = 0; i < chars.Length; i++)
-                {
-                    chars[i] = letters[random.Next(letters.Length)];
-                }
-                code = new string(chars);
-            }
-            while (lobbies.Exists(l => l.LobbyCode == code));
-            return code;
-        }
     }
 }
 

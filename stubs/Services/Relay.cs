@@ -53,12 +53,11 @@ namespace Unity.Services.Relay
 
         // Join code of each allocation.
         private readonly Dictionary<Guid, string> joinCodes = new Dictionary<Guid, string>();
-        private readonly Random random = new Random();
 
         public Task<Allocation> CreateAllocationAsync(int maxConnections)
         {
             Guid allocationId = Guid.NewGuid();
-            joinCodes.Add(allocationId, NewJoinCode());
+            joinCodes.Add(allocationId, StandIn.Codes.New(joinCodes.ContainsValue));
             return Task.FromResult(new Allocation(allocationId));
         }
 
@@ -95,22 +94,6 @@ namespace Unity.Services.Relay
             Instance.joinCodes.Clear();
         }
 
-        private string NewJoinCode()
-        {
-            const string letters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
-            string code;
-            do
-            {
-                char[] chars = new char[6];
-                for (int i = 0; i < chars.Length; i++)
-                {
-                    chars[i] = letters[random.Next(letters.Length)];
-                }
-                code = new string(chars);
-            }
-            while (joinCodes.ContainsValue(code));
-            return code;
-        }
     }
 }
 
