@@ -148,10 +148,7 @@ public class CanvasLouiseModsController : MonoBehaviour
                 CommonValues.sLouiseModList.Remove ("LouiseMod" + CommonValues.iGameItem.ToString ());
                 button.GetComponent<Image> ().color = colorUnselected;
             } else if (CommonValues.iLouiseModStateArray [CommonValues.iGameItem - 1] == 2 && !CommonValues.bPopUpActive) {
-                // Unlike the level screen, a locked Louise mod is set to 1 as soon as the popup
-                // opens, before any payment. A later click would toggle it instead of reopening
-                // the purchase.
-                CommonValues.iLouiseModStateArray [CommonValues.iGameItem - 1] = 1;
+                CommonValues.iLouiseModStateArray [CommonValues.iGameItem - 1] = 4;
                 CommonValues.bPopUpActive = true;
                 audioManager.playGameInfoApear ();
                 this.canvasScenelessController.canvasObjectPurchase.SetActive (true);

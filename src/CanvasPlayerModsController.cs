@@ -200,7 +200,7 @@ public class CanvasPlayerModsController : MonoBehaviour
             }
             else if (CommonValues.iPlayerModStateArray[CommonValues.iGameItem - 1] == 2 && !CommonValues.bPopUpActive)
             {
-                CommonValues.iPlayerModStateArray[CommonValues.iGameItem - 1] = 1;
+                CommonValues.iPlayerModStateArray[CommonValues.iGameItem - 1] = 4;
                 CommonValues.bPopUpActive = true;
                 audioManager.playGameInfoApear();
                 canvasScenelessController.canvasObjectPurchase.SetActive(true);

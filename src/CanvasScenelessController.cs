@@ -391,6 +391,7 @@ public class CanvasScenelessController : MonoBehaviour
     public void FailedPurchase()
     {
         canvasObjectPurchase.SetActive(false);
+        canvasObjectPurchase.transform.Find("OkButton").gameObject.SetActive(true);
         audioManager.playMaskDisapear();
         SavePurchaseData();
     }
@@ -482,6 +483,18 @@ public class CanvasScenelessController : MonoBehaviour
                 CommonValues.iPlayerModStateArray[i] = int.Parse(player_data[i]);
             }
 
+        }
+
+        // The chicks and the names the Names screen saved are read back too.
+        if (int.TryParse(PlayerPrefs.GetString("Currency"), out int currency))
+        {
+            CommonValues.iGameCurrency = currency;
+        }
+        string[] player_names = PlayerPrefs.GetString("PlayerNames").Split(',');
+        for (int i = 0; i < player_names.Length && player_names.Length == CommonValues.sPlayerNames.Length; i++)
+        {
+            CommonValues.sPlayerNames[i] = player_names[i];
+            CommonValues.PlayerParameterArray[i].name = player_names[i];
         }
     }
 

@@ -117,6 +117,15 @@ namespace Unity.Services.Authentication
         }
 
         /// <summary>
+        /// Ends the session; the accounts stay. The game never calls it: a test signs out an
+        /// account it made to stand for one made in an earlier run.
+        /// </summary>
+        public void SignOut()
+        {
+            PlayerId = null;
+        }
+
+        /// <summary>
         /// Host/test-facing: forgets every account and the session.
         /// </summary>
         public static void Reset()

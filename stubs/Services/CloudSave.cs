@@ -1,5 +1,5 @@
 // Stand-in for cloud save (Unity.Services.CloudSave): each signed-in player's keys kept in this
-// process. Not the real service.
+// process; a load answers in a later frame, as over the network. Not the real service.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Unity.Services.Authentication;
@@ -59,13 +59,15 @@ namespace Unity.Services.CloudSave
         }
 
         /// <summary>
-        /// Only the asked keys that exist are in the answer.
+        /// Only the asked keys that exist are in the answer. As the real service's answer comes over
+        /// the network, it arrives in a later frame (posted to the main thread), never at once.
         /// </summary>
-        public Task<Dictionary<string, Item>> LoadAsync(HashSet<string> keys)
+        public async Task<Dictionary<string, Item>> LoadAsync(HashSet<string> keys)
         {
+            await Task.Yield();
             if (!AuthenticationService.Instance.IsSignedIn)
             {
-                return Task.FromException<Dictionary<string, Item>>(new RequestFailedException(401, "The player is not signed in."));
+                throw new RequestFailedException(401, "The player is not signed in.");
             }
 
             Dictionary<string, Item> answer = new Dictionary<string, Item>();
@@ -81,7 +83,7 @@ namespace Unity.Services.CloudSave
                     }
                 }
             }
-            return Task.FromResult(answer);
+            return answer;
         }
     }
 
