@@ -16,7 +16,7 @@ public class MenuTests : Game
     public void OnlineLoginSignsUpANewNameAndSignsInAKnownOne()
     {
         Start();
-        Login("b en", "Sec ret1!");
+        Login("b en", "Secret1!");
         Assert.Equal("BEN", host.TextOf("PlayerName"));
         Assert.Null(host.TextOf("LoginName/Text"));
         Assert.False(CommonValues.bPopUpActive);
