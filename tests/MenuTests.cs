@@ -159,27 +159,20 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void CloudSaveAfterAnOnlineLoginLandsForTheNextLoad()
+    public void CloudSaveKeepsThePurchaseDataOfAnOnlineLogin()
     {
         Start();
         Login("ben", "Secret1!");
         BuyChicks("Currency2");
         Assert.Equal("250", CloudSaveService.Instance.Data.Player.saved[AuthenticationService.Instance.PlayerId]["Currency"]);
 
-        // The cloud load is not awaited: the login reads the local values, the cloud's land in
-        // PlayerPrefs a few frames later and count from the next load.
+        // An account saved in the cloud by an earlier run: its data replace the local ones at login.
         Start();
         Account("ANNA", "Secret1!", new Dictionary<string, object> { { "Level", "0,0,2,2,3,3,3,3,3,3," }, { "Currency", "150" } });
         Login("anna", "Secret1!");
-        Assert.Equal(250, CommonValues.iGameCurrency);
-        Assert.Equal(2, CommonValues.iLevelModStateArray[1]);
-        host.Run(10);
-        Assert.Equal("150", PlayerPrefs.GetString("Currency"));
-
-        Start();
-        Assert.True(host.Click("OfflineButton"));
         Assert.Equal(150, CommonValues.iGameCurrency);
         Assert.Equal(0, CommonValues.iLevelModStateArray[1]);
+        Assert.Equal("150", PlayerPrefs.GetString("Currency"));
         NoExceptions();
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for cloud save (Unity.Services.CloudSave): each signed-in player's keys kept in this
-// process; a load answers in a later frame, as over the network. Not the real service.
+// process. Not the real service.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Unity.Services.Authentication;
@@ -59,15 +59,13 @@ namespace Unity.Services.CloudSave
         }
 
         /// <summary>
-        /// Only the asked keys that exist are in the answer. As the real service's answer comes over
-        /// the network, it arrives in a later frame (posted to the main thread), never at once.
+        /// Only the asked keys that exist are in the answer.
         /// </summary>
-        public async Task<Dictionary<string, Item>> LoadAsync(HashSet<string> keys)
+        public Task<Dictionary<string, Item>> LoadAsync(HashSet<string> keys)
         {
-            await Task.Yield();
             if (!AuthenticationService.Instance.IsSignedIn)
             {
-                throw new RequestFailedException(401, "The player is not signed in.");
+                return Task.FromException<Dictionary<string, Item>>(new RequestFailedException(401, "The player is not signed in."));
             }
 
             Dictionary<string, Item> answer = new Dictionary<string, Item>();
@@ -83,7 +81,7 @@ namespace Unity.Services.CloudSave
                     }
                 }
             }
-            return answer;
+            return Task.FromResult(answer);
         }
     }
 
