@@ -142,6 +142,12 @@ public class OkRoundsButton : MonoBehaviour
             // ContinueButton compares iNumberOfRounds against this value. sSceneArray[10] is also
             // the scene ContinueButton loads.
             CommonValues.iMaxNumberOfRounds = 3;
+            // A new match: no rounds played, no points.
+            CommonValues.iNumberOfRounds = 0;
+            for (int i = 0; i < CommonValues.PlayerParameterArray.Length; i++)
+            {
+                CommonValues.PlayerParameterArray[i].score = 0;
+            }
             SceneManager.LoadScene(CommonValues.sSceneArray[10]);
         }        
     }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On entering its animator state, hides VictoryPanel. The panel must still be active then, since
-/// GameObject.Find skips inactive objects.
+/// On entering its animator state, hides VictoryPanel and shows the ranking entries. The panel must
+/// still be active then, since GameObject.Find skips inactive objects.
 /// </summary>
 public class ClearMask : StateMachineBehaviour
 {
@@ -16,5 +16,12 @@ public class ClearMask : StateMachineBehaviour
 
         CommonValues.bSceneInfoArray[11] = true;
         victoryPanelObj.SetActive(false);
+        foreach (GameObject entry in FindFirstObjectByType<ScoreManager2>().oActiveScoreArray)
+        {
+            if (entry != null)
+            {
+                entry.SetActive(true);
+            }
+        }
     }
 }

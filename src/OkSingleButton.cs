@@ -15,6 +15,7 @@ public class OkSingleButton : MonoBehaviour
                 {
                     // Stored so the next scene can return here.
                     CommonValues.sLastScene = SceneManager.GetActiveScene().name;
+                    CommonValues.GameMode = 1;
                     // save PlayerParameterArray in case the user returns from ValidationScene
                     CommonValues.PlayerParameterArrayBuffer = (CommonValues.sPlayer[])CommonValues.PlayerParameterArray.Clone();
                     SceneManager.LoadScene(CommonValues.sSceneArray[4]);

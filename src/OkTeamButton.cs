@@ -14,6 +14,7 @@ public class OkTeamButton : MonoBehaviour
                 {
                     // Stored so the next scene can return here.
                     CommonValues.sLastScene = SceneManager.GetActiveScene().name;
+                    CommonValues.GameMode = 2;
                     // save PlayerParameterArray in case the user returns from ValidationScene
                     CommonValues.PlayerParameterArrayBuffer = (CommonValues.sPlayer[])CommonValues.PlayerParameterArray.Clone();
                     SceneManager.LoadScene(CommonValues.sSceneArray[4]);

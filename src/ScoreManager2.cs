@@ -107,7 +107,7 @@ public class ScoreManager2 : MonoBehaviour
             }
         }
 
-        // Every created entry starts hidden and has to be activated elsewhere.
+        // Every created entry starts hidden; ClearMask shows them with the victory panel gone.
         for (int i = 0; i < oActiveScoreArray.Length; i++)
         {
             if (oActiveScoreArray[i] != null)

@@ -117,15 +117,30 @@ namespace StandIn
         /// <summary>Every active object of the loaded scene (kept objects included), in creation order.</summary>
         public static List<GameObject> ActiveSceneObjects()
         {
-            List<GameObject> list = new List<GameObject>(objects.Count);
+            // Walks down the active hierarchies of the scene's roots (an asset is skipped whole),
+            // then puts the objects back in creation order.
+            List<GameObject> list = new List<GameObject>();
             foreach (GameObject go in objects)
             {
-                if (!go.destroyed && go.activeInHierarchy && !go.root.isAsset)
+                if (go.transform.parent == null && !go.isAsset)
                 {
-                    list.Add(go);
+                    AddActive(go, list);
                 }
             }
+            list.Sort((a, b) => a.creation.CompareTo(b.creation));
             return list;
+        }
+
+        private static void AddActive(GameObject go, List<GameObject> list)
+        {
+            if (go.activeFlag && !go.destroyed)
+            {
+                list.Add(go);
+                foreach (Transform child in go.transform.children)
+                {
+                    AddActive(child.gameObject, list);
+                }
+            }
         }
 
         /// <summary>Loads a scene at once: what is not kept is destroyed, the host's builder runs, and
