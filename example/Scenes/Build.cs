@@ -3,6 +3,16 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Engine = StandIn.Engine;
 
+/// <summary>What an animation clip does to the objects it moves: on entering its state, the
+/// target is shown or hidden.</summary>
+public sealed class ActiveOnEnter : StateMachineBehaviour
+{
+    public GameObject target;
+    public bool active;
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => target.SetActive(active);
+}
+
 /// <summary>
 /// The host's scenes: for each scene name in CommonValues.sSceneArray a public static method of
 /// that name builds the objects the scene's scripts find, reference or need, wired as the engine's

@@ -2,13 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Engine = StandIn.Engine;
 
-/// <summary>Hides the countdown's label, as the countdown's ClearCountdown animation does.</summary>
-public sealed class ClearCountdownLabel : StateMachineBehaviour
-{
-    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) =>
-        animator.GetComponent<Text>().enabled = false;
-}
-
 public static partial class Scenes
 {
     /// <summary>The local match's round: the level, Louise and the players around the table, the
@@ -75,7 +68,7 @@ public static partial class Scenes
         countdown.gameObject.AddComponent<ArcadeCountdownController>();
         Animator countdownAnimator = countdown.gameObject.AddComponent<Animator>();
         Engine.AddAnimatorState(countdownAnimator, "Countdown");
-        Engine.AddAnimatorState(countdownAnimator, "ClearCountdown", 0f, null, new ClearCountdownLabel());
+        Engine.AddAnimatorState(countdownAnimator, "ClearCountdown", 0f, null, new ActiveOnEnter { target = countdown.gameObject });
         Label("MainMenuText", canvas.transform);
         Ui("MainMenuBar", canvas.transform).AddComponent<Image>().fillAmount = 0f;
         for (int i = 1; i <= 8; i++)

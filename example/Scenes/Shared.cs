@@ -55,8 +55,6 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
         CanvasScenelessController controller = canvas.AddComponent<CanvasScenelessController>();
         Animator animator = canvas.AddComponent<Animator>();
-        StandIn.Engine.AddAnimatorState(animator, "Hidden");
-        StandIn.Engine.AddAnimatorState(animator, "PopUp", 3f, "Hidden");
 
         GameObject currency = Ui("CurrencyPanel", canvas.transform);
         Label("PlayerName", currency.transform);
@@ -79,6 +77,9 @@ public static partial class Scenes
         Label("And", instruction.transform);
         Label("Name2", instruction.transform);
         Label("Message", instruction.transform);
+        // The popup animation shows the instruction panel for three seconds.
+        StandIn.Engine.AddAnimatorState(animator, "Hidden", 0f, null, new ActiveOnEnter { target = instruction });
+        StandIn.Engine.AddAnimatorState(animator, "PopUp", 3f, "Hidden", new ActiveOnEnter { target = instruction, active = true });
 
         controller.canvasObjectCurrency = currency;
         controller.canvasObjectLogin = login;
