@@ -12,6 +12,9 @@ using State = CommonValues.State;
 /// </summary>
 public class MatchTests : Game
 {
+    // The next StartMatch starts the game for play by touch.
+    private bool touch;
+
     private static State Now => CommonValues.getGameState();
 
     private void Tap(int player, string button)
@@ -49,8 +52,7 @@ public class MatchTests : Game
         Tap(1, "C");
     }
 
-    private bool touch;
-
+    /// <summary>The farm level bought and switched on in the Garage: Louise takes a coin a pass.</summary>
     private static void Farm()
     {
         CommonValues.iLevelModStateArray[0] = 1;
