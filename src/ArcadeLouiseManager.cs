@@ -34,9 +34,8 @@ public class ArcadeLouiseManager : MonoBehaviour
         louise = Instantiate(louiseArray[CommonValues.GameLevel], louiseSpawnPoint.position, louiseArray[CommonValues.GameLevel].transform.rotation, this.gameObject.transform);
         louise.name = "Louise";
 
-        // The base is the serialized field itself, not the spawned object; the arm, object and
-        // body are found by name beneath it.
-        louiseBase = louiseBase.gameObject;
+        // The base, arm, object and body are found by name beneath the spawned Louise.
+        louiseBase = louise.transform.Find("LouiseBase").gameObject;
         louiseArm = louiseBase.transform.Find("LouiseArm").gameObject;
         louiseObject = louiseArm.transform.Find("LouiseObject").gameObject;
         louiseBody = louiseObject.transform.Find("Louise").gameObject;

@@ -286,6 +286,8 @@ public class CanvasArcadeController : MonoBehaviour {
 		if (CommonValues.bSceneInfoArray[13])
 		{
             SetArcadeParameter();
+            CommonValues.GameMode = 1;
+            CommonMethods.countNumberOfPlayer();
             SceneManager.LoadScene(CommonValues.sSceneArray[14]);
 		}
 	}

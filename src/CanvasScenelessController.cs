@@ -449,8 +449,12 @@ public class CanvasScenelessController : MonoBehaviour
         string[] player_data = PlayerPrefs.GetString("PlayerMods").Split(',');
 
 
-        // Reset before counting so repeated loads don't add to the previous total.
-        CommonValues.iArcadeLevel = 0;
+        // Reset before counting so repeated loads don't add to the previous total; with no saved
+        // levels to count, the count stays (level 1 is open from the start).
+        if (arcade_level_data.Length-1 == CommonValues.iArcadeStateArray.Length)
+        {
+            CommonValues.iArcadeLevel = 0;
+        }
 
         // Every save writes a trailing comma, so Split yields one extra empty entry; Length-1 is
         // the real count. Example: "1,0,2," splits into four parts, three values.

@@ -27,6 +27,13 @@ public abstract class Game : IDisposable
         return host;
     }
 
+    /// <summary>Presses C to take away a screen's info overlay.</summary>
+    protected void Dismiss()
+    {
+        host.Button(true, 1, "C");
+        host.Button(false, 1, "C");
+    }
+
     protected static void NoExceptions() => Assert.Empty(StandIn.Engine.Exceptions);
 
     public void Dispose() => File.Delete(prefsPath);

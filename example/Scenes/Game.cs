@@ -11,14 +11,25 @@ public sealed class ClearCountdownLabel : StateMachineBehaviour
 
 public static partial class Scenes
 {
-    /// <summary>The local match's round: the level, Louise and the players around the table, the
-    /// camera rig, the HUD with its info overlay, countdown and hold-to-exit bar, the touch
-    /// buttons, and the GameManager.</summary>
+    /// <summary>The local match's round, with the clock on the HUD and its GameManager.</summary>
     public static void Game()
+    {
+        CanvasGameController hud = Round<LevelManager, LouiseManager, PlayerManager, OrbitCameraSystem, CanvasGameController>();
+        hud.timeText = Label("TimeText", hud.transform);
+        hud.time2Text = Label("TimeText2", hud.transform);
+        Obj("GameManager").AddComponent<GameManager>().canvasController = hud;
+    }
+
+    /// <summary>A round's scene: the level, Louise and the players around the table, the camera
+    /// rig, the HUD with its info overlay, countdown and hold-to-exit bar, and the touch buttons.
+    /// Each kind of round has its own scripts with the same fields, which are wired by name, as
+    /// the editor stores them.</summary>
+    internal static THud Round<TLevel, TLouise, TPlayers, TRig, THud>()
+        where TLevel : Component where TLouise : Component where TPlayers : Component where TRig : Component where THud : Component
     {
         Shared();
 
-        LevelManager level = Obj("LevelManager").AddComponent<LevelManager>();
+        dynamic level = Obj("LevelManager").AddComponent<TLevel>();
         level.backgroundImage = Ui("Background").AddComponent<RawImage>();
         level.lightSpawnPoint = At("LightSpawnPoint", null, TableCentre + new Vector3(0f, 20f, 0f)).transform;
         level.groundSpawnPoint = At("GroundSpawnPoint", null, Vector3.zero).transform;
@@ -36,7 +47,7 @@ public static partial class Scenes
 
         GameObject louiseManager = Obj("LouiseManager");
         louiseManager.AddComponent<AudioSource>();
-        LouiseManager louise = louiseManager.AddComponent<LouiseManager>();
+        dynamic louise = louiseManager.AddComponent<TLouise>();
         louise.louiseSpawnPoint = At("LouiseSpawnPoint", null, TableCentre).transform;
         louise.louiseArray = new GameObject[Levels.Length];
         for (int i = 0; i < Levels.Length; i++)
@@ -47,7 +58,7 @@ public static partial class Scenes
         louise.soundDisappear = Clip("LouiseDisappear", 0.5f);
 
         GameObject playerManager = Obj("PlayerManager");
-        PlayerManager players = playerManager.AddComponent<PlayerManager>();
+        dynamic players = playerManager.AddComponent<TPlayers>();
         GameObject[] coins = CoinPrefabs();
         players.playerArray = new GameObject[8];
         players.playerMaterialArray = new Material[8];
@@ -60,15 +71,13 @@ public static partial class Scenes
         players.playerSpawnPointArray = SeatSpawnPoints(playerManager.transform);
 
         GameObject rig = Obj("OrbitCameraSystem");
-        rig.AddComponent<OrbitCameraSystem>();
+        rig.AddComponent<TRig>();
         Obj("OrbitCamera", rig.transform).AddComponent<Camera>();
 
         GameObject canvas = Ui("CanvasGame");
         canvas.AddComponent<Canvas>();
-        CanvasGameController hud = canvas.AddComponent<CanvasGameController>();
+        dynamic hud = canvas.AddComponent<THud>();
         hud.canvasObjectArray = Overlays(canvas.transform);
-        hud.timeText = Label("TimeText", canvas.transform);
-        hud.time2Text = Label("TimeText2", canvas.transform);
         hud.counterText = Label("CounterText", canvas.transform);
         hud.counter2Text = Label("CounterText2", canvas.transform);
         Text countdown = Label("Countdown", canvas.transform);
@@ -87,7 +96,6 @@ public static partial class Scenes
         GameObject exit = Ui("MainMenuTouch", canvas.transform);
         exit.AddComponent<Image>();
         exit.AddComponent<TouchSupport>();
-
-        Obj("GameManager").AddComponent<GameManager>().canvasController = hud;
+        return hud;
     }
 }
