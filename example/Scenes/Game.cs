@@ -4,14 +4,26 @@ using Engine = StandIn.Engine;
 
 public static partial class Scenes
 {
-    /// <summary>The local match's round: the level, Louise and the players around the table, the
-    /// camera rig, the HUD with its info overlay, countdown and hold-to-exit bar, the touch
-    /// buttons, and the GameManager.</summary>
+    /// <summary>The local match's round, with the clock on the HUD and its GameManager.</summary>
     public static void Game()
+    {
+        CanvasGameController hud = Round<LevelManager, LouiseManager, PlayerManager, OrbitCameraSystem, CanvasGameController, ArcadeCountdownController>();
+        hud.timeText = Label("TimeText", hud.transform);
+        hud.time2Text = Label("TimeText2", hud.transform);
+        Obj("GameManager").AddComponent<GameManager>().canvasController = hud;
+    }
+
+    /// <summary>A round's scene: the level, Louise and the players around the table, the camera
+    /// rig, the HUD with its info overlay, countdown and hold-to-exit bar, and the touch buttons.
+    /// Each kind of round has its own scripts with the same fields, which are wired by name, as
+    /// the editor stores them.</summary>
+    internal static THud Round<TLevel, TLouise, TPlayers, TRig, THud, TCountdown>()
+        where TLevel : Component where TLouise : Component where TPlayers : Component where TRig : Component where THud : Component
+        where TCountdown : Component
     {
         Shared();
 
-        LevelManager level = Obj("LevelManager").AddComponent<LevelManager>();
+        dynamic level = Obj("LevelManager").AddComponent<TLevel>();
         level.backgroundImage = Ui("Background").AddComponent<RawImage>();
         level.lightSpawnPoint = At("LightSpawnPoint", null, TableCentre + new Vector3(0f, 20f, 0f)).transform;
         level.groundSpawnPoint = At("GroundSpawnPoint", null, Vector3.zero).transform;
@@ -29,7 +41,7 @@ public static partial class Scenes
 
         GameObject louiseManager = Obj("LouiseManager");
         louiseManager.AddComponent<AudioSource>();
-        LouiseManager louise = louiseManager.AddComponent<LouiseManager>();
+        dynamic louise = louiseManager.AddComponent<TLouise>();
         louise.louiseSpawnPoint = At("LouiseSpawnPoint", null, TableCentre).transform;
         louise.louiseArray = new GameObject[Levels.Length];
         for (int i = 0; i < Levels.Length; i++)
@@ -40,7 +52,7 @@ public static partial class Scenes
         louise.soundDisappear = Clip("LouiseDisappear", 0.5f);
 
         GameObject playerManager = Obj("PlayerManager");
-        PlayerManager players = playerManager.AddComponent<PlayerManager>();
+        dynamic players = playerManager.AddComponent<TPlayers>();
         GameObject[] coins = CoinPrefabs();
         players.playerArray = new GameObject[8];
         players.playerMaterialArray = new Material[8];
@@ -53,19 +65,17 @@ public static partial class Scenes
         players.playerSpawnPointArray = SeatSpawnPoints(playerManager.transform);
 
         GameObject rig = Obj("OrbitCameraSystem");
-        rig.AddComponent<OrbitCameraSystem>();
+        rig.AddComponent<TRig>();
         Obj("OrbitCamera", rig.transform).AddComponent<Camera>();
 
         GameObject canvas = Ui("CanvasGame");
         canvas.AddComponent<Canvas>();
-        CanvasGameController hud = canvas.AddComponent<CanvasGameController>();
+        dynamic hud = canvas.AddComponent<THud>();
         hud.canvasObjectArray = Overlays(canvas.transform);
-        hud.timeText = Label("TimeText", canvas.transform);
-        hud.time2Text = Label("TimeText2", canvas.transform);
         hud.counterText = Label("CounterText", canvas.transform);
         hud.counter2Text = Label("CounterText2", canvas.transform);
         Text countdown = Label("Countdown", canvas.transform);
-        countdown.gameObject.AddComponent<ArcadeCountdownController>();
+        countdown.gameObject.AddComponent<TCountdown>();
         Animator countdownAnimator = countdown.gameObject.AddComponent<Animator>();
         Engine.AddAnimatorState(countdownAnimator, "Countdown");
         Engine.AddAnimatorState(countdownAnimator, "ClearCountdown", 0f, null, new ActiveOnEnter { target = countdown.gameObject });
@@ -80,7 +90,6 @@ public static partial class Scenes
         GameObject exit = Ui("MainMenuTouch", canvas.transform);
         exit.AddComponent<Image>();
         exit.AddComponent<TouchSupport>();
-
-        Obj("GameManager").AddComponent<GameManager>().canvasController = hud;
+        return hud;
     }
 }
