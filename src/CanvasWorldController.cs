@@ -147,6 +147,7 @@ public class CanvasWorldController : MonoBehaviour
             }
             
             CommonValues.sGameItem = "World";
+            CommonValues.GameMode = 3;
             CommonValues.iGameItem = Convert.ToInt32(oNumber);
             if (CommonValues.bSceneInfoArray[15])
             {

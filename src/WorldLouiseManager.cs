@@ -101,7 +101,7 @@ public class WorldLouiseManager : NetworkBehaviour
                     {
                         playSound = false;
                         audioSource.Stop();
-                        audioSource.clip = soundDisappear;
+                        audioSource.clip = soundAppear;
                         audioSource.volume = 0.25f;
                         audioSource.Play();
                     }

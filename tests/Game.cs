@@ -27,6 +27,23 @@ public abstract class Game : IDisposable
         return host;
     }
 
+    /// <summary>Starts at the main menu and logs in online as BEN, a new account.</summary>
+    protected Host StartOnline(bool touch = false)
+    {
+        Start(touch);
+        Assert.True(host.Type("LoginName", "ben"));
+        Assert.True(host.Type("LoginPassword", "Secret1!"));
+        Assert.True(host.Click("OnlineButton"));
+        return host;
+    }
+
+    /// <summary>Presses C to take away a screen's info overlay.</summary>
+    protected void Dismiss()
+    {
+        host.Button(true, 1, "C");
+        host.Button(false, 1, "C");
+    }
+
     protected static void NoExceptions() => Assert.Empty(StandIn.Engine.Exceptions);
 
     public void Dispose() => File.Delete(prefsPath);

@@ -209,13 +209,6 @@ public class MenuTests : Game
         return id;
     }
 
-    /// <summary>Presses C to take away a screen's info overlay.</summary>
-    private void Dismiss()
-    {
-        host.Button(true, 1, "C");
-        host.Button(false, 1, "C");
-    }
-
     /// <summary>Buys a product in the shop with billing answering paid (the only way to chicks).</summary>
     private void BuyChicks(string product)
     {

@@ -11,14 +11,19 @@ public sealed class ClearCountdownLabel : StateMachineBehaviour
 
 public static partial class Scenes
 {
-    /// <summary>The local match's round: the level, Louise and the players around the table, the
-    /// camera rig, the HUD with its info overlay, countdown and hold-to-exit bar, the touch
-    /// buttons, and the GameManager.</summary>
-    public static void Game()
+    /// <summary>The local match's round.</summary>
+    public static void Game() => Round<LevelManager, LouiseManager, PlayerManager, OrbitCameraSystem, CanvasGameController, ArcadeCountdownController, GameManager>();
+
+    /// <summary>A round: the level, Louise and the players around the table, the camera rig, the
+    /// HUD with its info overlay, countdown and hold-to-exit bar, the touch buttons, and the
+    /// manager; the scripts are the scene's own (their fields have the same names).</summary>
+    internal static void Round<TLevel, TLouise, TPlayers, TCamera, THud, TCountdown, TManager>()
+        where TLevel : Component where TLouise : Component where TPlayers : Component where TCamera : Component
+        where THud : Component where TCountdown : Component where TManager : Component
     {
         Shared();
 
-        LevelManager level = Obj("LevelManager").AddComponent<LevelManager>();
+        dynamic level = Obj("LevelManager").AddComponent<TLevel>();
         level.backgroundImage = Ui("Background").AddComponent<RawImage>();
         level.lightSpawnPoint = At("LightSpawnPoint", null, TableCentre + new Vector3(0f, 20f, 0f)).transform;
         level.groundSpawnPoint = At("GroundSpawnPoint", null, Vector3.zero).transform;
@@ -36,7 +41,7 @@ public static partial class Scenes
 
         GameObject louiseManager = Obj("LouiseManager");
         louiseManager.AddComponent<AudioSource>();
-        LouiseManager louise = louiseManager.AddComponent<LouiseManager>();
+        dynamic louise = louiseManager.AddComponent<TLouise>();
         louise.louiseSpawnPoint = At("LouiseSpawnPoint", null, TableCentre).transform;
         louise.louiseArray = new GameObject[Levels.Length];
         for (int i = 0; i < Levels.Length; i++)
@@ -47,7 +52,7 @@ public static partial class Scenes
         louise.soundDisappear = Clip("LouiseDisappear", 0.5f);
 
         GameObject playerManager = Obj("PlayerManager");
-        PlayerManager players = playerManager.AddComponent<PlayerManager>();
+        dynamic players = playerManager.AddComponent<TPlayers>();
         GameObject[] coins = CoinPrefabs();
         players.playerArray = new GameObject[8];
         players.playerMaterialArray = new Material[8];
@@ -60,19 +65,19 @@ public static partial class Scenes
         players.playerSpawnPointArray = SeatSpawnPoints(playerManager.transform);
 
         GameObject rig = Obj("OrbitCameraSystem");
-        rig.AddComponent<OrbitCameraSystem>();
+        rig.AddComponent<TCamera>();
         Obj("OrbitCamera", rig.transform).AddComponent<Camera>();
 
         GameObject canvas = Ui("CanvasGame");
         canvas.AddComponent<Canvas>();
-        CanvasGameController hud = canvas.AddComponent<CanvasGameController>();
+        dynamic hud = canvas.AddComponent<THud>();
         hud.canvasObjectArray = Overlays(canvas.transform);
         hud.timeText = Label("TimeText", canvas.transform);
         hud.time2Text = Label("TimeText2", canvas.transform);
         hud.counterText = Label("CounterText", canvas.transform);
         hud.counter2Text = Label("CounterText2", canvas.transform);
         Text countdown = Label("Countdown", canvas.transform);
-        countdown.gameObject.AddComponent<ArcadeCountdownController>();
+        countdown.gameObject.AddComponent<TCountdown>();
         Animator countdownAnimator = countdown.gameObject.AddComponent<Animator>();
         Engine.AddAnimatorState(countdownAnimator, "Countdown");
         Engine.AddAnimatorState(countdownAnimator, "ClearCountdown", 0f, null, new ClearCountdownLabel());
@@ -88,6 +93,6 @@ public static partial class Scenes
         exit.AddComponent<Image>();
         exit.AddComponent<TouchSupport>();
 
-        Obj("GameManager").AddComponent<GameManager>().canvasController = hud;
+        ((dynamic)Obj("GameManager").AddComponent<TManager>()).canvasController = hud;
     }
 }

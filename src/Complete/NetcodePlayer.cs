@@ -31,17 +31,19 @@ namespace Complete
             }
             if (Input.GetKey(KeyCode.A))
             {
-                var test                =new touchStruct();
+                var test                =new TouchSupport.touchEvent();
                 test.player_id          =playerMovement.playerId;
                 test.up                 =false;
                 test.down               =true;
+                gameObject.SendMessage("InputByTouchSupport",test);
             }
             if (Input.GetKey(KeyCode.D))
             {
-                var test                =new touchStruct();
+                var test                =new TouchSupport.touchEvent();
                 test.player_id          =playerMovement.playerId;
                 test.up                 =false;
                 test.down               =false;
+                gameObject.SendMessage("InputByTouchSupport",test);
             }
         }
     }
