@@ -27,6 +27,16 @@ public abstract class Game : IDisposable
         return host;
     }
 
+    /// <summary>Starts at the main menu and logs in online as BEN, a new account.</summary>
+    protected Host StartOnline(bool touch = false)
+    {
+        Start(touch);
+        Assert.True(host.Type("LoginName", "ben"));
+        Assert.True(host.Type("LoginPassword", "Secret1!"));
+        Assert.True(host.Click("OnlineButton"));
+        return host;
+    }
+
     /// <summary>Presses C to take away a screen's info overlay.</summary>
     protected void Dismiss()
     {
