@@ -20,16 +20,13 @@ public static partial class Scenes
     /// one the sceneless canvas looks up on every menu frame.</summary>
     internal static T Screen<T>(string name, Func<T, UnityAction> back, bool ok = true) where T : MonoBehaviour
     {
-        Shared();
-        GameObject canvas = Ui(name);
-        canvas.AddComponent<Canvas>();
+        GameObject canvas = MenuCanvas(name);
         T controller = canvas.AddComponent<T>();
         if (ok)
         {
             Btn("OkButton", canvas.transform);
         }
         Btn("BackButton", canvas.transform, back(controller), "BACK");
-        Btn("ShopButton", canvas.transform, GameObject.Find("CanvasSceneless").GetComponent<CanvasScenelessController>().ClickShopButton, "SHOP");
         return controller;
     }
 

@@ -46,7 +46,7 @@ public static partial class Scenes
     }
 
     /// <summary>A menu screen's canvas, with the ShopButton the currency bar expects in the menu.</summary>
-    private static GameObject MenuCanvas(string name)
+    internal static GameObject MenuCanvas(string name)
     {
         Shared();
         GameObject canvas = Ui(name);
