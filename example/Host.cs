@@ -111,7 +111,7 @@ public sealed class Host
         {
             return false;
         }
-        button.onClick.Invoke();
+        Engine.Handle(button.onClick.Invoke, "onClick of " + name);
         Engine.Step();
         return true;
     }
@@ -126,7 +126,7 @@ public sealed class Host
         }
         foreach (char c in text)
         {
-            field.text = field.text + c;
+            Engine.Handle(() => field.text = field.text + c, "typing into " + name);
         }
         Engine.Step();
         return true;
@@ -161,14 +161,7 @@ public sealed class Host
         {
             return false;
         }
-        if (down)
-        {
-            touch.ClickDownGameObject();
-        }
-        else
-        {
-            touch.ClickUpGameObject();
-        }
+        Engine.Handle(down ? touch.ClickDownGameObject : touch.ClickUpGameObject, "touch of " + name);
         Engine.Step();
         return true;
     }

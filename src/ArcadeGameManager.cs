@@ -96,6 +96,7 @@ public class ArcadeGameManager : MonoBehaviour
                 audioManagerComp.stopAudio(0);
                 audioManagerComp.stopAudio(2);
 
+                CommonValues.setGameState(CommonValues.State.MENU);
                 SceneManager.LoadScene(CommonValues.sSceneArray[0]);
             }
         }
@@ -188,5 +189,6 @@ public class ArcadeGameManager : MonoBehaviour
             CommonValues.iCanvasSuddenDeathTextSize = 300;
             SceneManager.LoadScene(CommonValues.sSceneArray[13]);
         }
+        CommonValues.setGameState(CommonValues.State.MENU);
     }
 }

@@ -179,7 +179,7 @@ public class CanvasScenelessController : MonoBehaviour
                 }
                 else
                 {
-                    loginMessage.gameObject.GetComponent<Text>().text = "DAS PASSWORT SOLLTE MINDESTENS AUS 8 ZEICHEN BESTEHEN UND BENÖTIGT EINEN GROSSBUCHSTABEN, EINEN KLEINBUCHSTABEN, EINE ZAHL AND EIN SONDERZEICHEN";
+                    loginMessage.gameObject.GetComponent<Text>().text = "DAS PASSWORT SOLLTE MINDESTENS AUS 8 ZEICHEN BESTEHEN UND BENÖTIGT EINEN GROSSBUCHSTABEN, EINEN KLEINBUCHSTABEN, EINE ZAHL UND EIN SONDERZEICHEN";
                 }
             }
         }
@@ -192,7 +192,7 @@ public class CanvasScenelessController : MonoBehaviour
             }
             else
             {
-                loginMessage.gameObject.GetComponent<Text>().text = "DAS PASSWORT SOLLTE MINDESTENS AUS 8 ZEICHEN BESTEHEN UND BENÖTIGT EINEN GROSSBUCHSTABEN, EINEN KLEINBUCHSTABEN, EINE ZAHL AND EIN SONDERZEICHEN";
+                loginMessage.gameObject.GetComponent<Text>().text = "DAS PASSWORT SOLLTE MINDESTENS AUS 8 ZEICHEN BESTEHEN UND BENÖTIGT EINEN GROSSBUCHSTABEN, EINEN KLEINBUCHSTABEN, EINE ZAHL UND EIN SONDERZEICHEN";
             }
         }
 

@@ -98,6 +98,7 @@ public class GameManager : MonoBehaviour
                 audioManagerComp.stopAudio(0);
                 audioManagerComp.stopAudio(2);
 
+                CommonValues.setGameState(CommonValues.State.MENU);
                 SceneManager.LoadScene(CommonValues.sSceneArray[0]);
             }
         }

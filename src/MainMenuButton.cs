@@ -9,6 +9,7 @@ public class MainMenuButton : MonoBehaviour
     /// </summary>
     public void ClickButton()
     {
+        CommonValues.setGameState(CommonValues.State.MENU);
         SceneManager.LoadScene(CommonValues.sSceneArray[0]); // MainMenu
     } // ClickButton
 

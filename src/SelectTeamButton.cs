@@ -45,6 +45,11 @@ public class SelectTeamButton : MonoBehaviour
         PlayerButtonImage = gameObject.GetComponent<Image>();
         // The initial sprite comes from the stored team, while SelectCounter always starts at 0.
         PlayerButtonImage.sprite = oPlayerModeArray[CommonValues.PlayerParameterArray[PlayerIndex - 1].team].GetComponent<Image>().sprite;
+        // A seat without a team shows as off, and is off here.
+        if (CommonValues.PlayerParameterArray[PlayerIndex - 1].team == 0)
+        {
+            CommonValues.PlayerParameterArray[PlayerIndex - 1].mode = 0;
+        }
         PlayerMode = CommonValues.PlayerParameterArray[PlayerIndex - 1].mode;
         PlayerTeam = CommonValues.PlayerParameterArray[PlayerIndex - 1].team;
         SetOkButtonActive();

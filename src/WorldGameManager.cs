@@ -103,6 +103,7 @@ public class WorldGameManager : NetworkBehaviour
                     netcodeManager.netcodeLobby = null;
                 }
 
+                CommonValues.setGameState(CommonValues.State.MENU);
                 SceneManager.LoadScene(CommonValues.sSceneArray[15]);
             }
         }
@@ -175,5 +176,6 @@ public class WorldGameManager : NetworkBehaviour
             CommonValues.iCanvasSuddenDeathTextSize = 300;
             SceneManager.LoadScene(CommonValues.sSceneArray[15]);
         }
+        CommonValues.setGameState(CommonValues.State.MENU);
     }
 }

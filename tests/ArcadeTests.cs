@@ -87,6 +87,7 @@ public class ArcadeTests : Game
         host.Button(true, 1, "C");
         host.Run(150);
         Assert.Equal("MainMenu", Engine.ActiveSceneName);
+        Assert.Equal(State.MENU, CommonValues.getGameState());
         NoExceptions();
     }
 
@@ -138,6 +139,7 @@ public class ArcadeTests : Game
         Assert.Equal("ArcadeGame", Engine.ActiveSceneName);
         host.Run(10);
         Assert.Equal("Arcade", Engine.ActiveSceneName);
+        Assert.Equal(State.MENU, CommonValues.getGameState());
     }
 
     private void RunUntil(Func<bool> done)

@@ -32,24 +32,38 @@ public class MatchTests : Game
         }
     }
 
+    /// <summary>Closes an info overlay: player 1's C, or in touch play a touch on the screen.</summary>
+    private void CloseOverlay()
+    {
+        if (touch)
+        {
+            host.Tap();
+        }
+        else
+        {
+            Tap(1, "C");
+        }
+    }
+
     /// <summary>Logs in, switches mods on as the Garage would (mods), opens the screen, seats player
-    /// 1 by its C (which also closes the overlay), clicks the seats, then OK, the Rounds screen's
-    /// overlay and OK, and closes the round's overlay.</summary>
+    /// 1 by its C (which also closes the overlay; in touch play a tap closes it and a click seats
+    /// player 1), clicks the seats, then OK, the Rounds screen's overlay and OK, and closes the
+    /// round's overlay.</summary>
     private void StartMatch(string screen, Action mods, params string[] seats)
     {
         StartOffline(touch);
         mods?.Invoke();
         host.Load(screen);
-        Tap(1, "C");
-        foreach (string seat in seats)
+        CloseOverlay();
+        foreach (string seat in touch ? seats.Prepend("Player1") : seats)
         {
             Assert.True(host.Click(seat));
         }
         Assert.True(host.Click("OkButton"));
-        Tap(1, "C");
+        CloseOverlay();
         Assert.True(host.Click("OkButton"));
         Assert.Equal("Game", StandIn.Engine.ActiveSceneName);
-        Tap(1, "C");
+        CloseOverlay();
     }
 
     /// <summary>The farm level bought and switched on in the Garage: Louise takes a coin a pass.</summary>
@@ -146,6 +160,7 @@ public class MatchTests : Game
         Assert.False(host.Click("ContinueButton"));
         Assert.True(host.Click("MainMenuButton"));
         Assert.Equal("MainMenu", StandIn.Engine.ActiveSceneName);
+        Assert.Equal(State.MENU, Now);
         // The next match starts from round 0 with no points.
         host.Load("Single");
         Assert.True(host.Click("OkButton"));
@@ -207,9 +222,19 @@ public class MatchTests : Game
         Assert.True(host.Click("Player2"));
         Assert.False(host.Click("OkButton"));
         Assert.True(host.Click("Player2"));
+        Assert.True(host.Click("Player3"));
         Assert.True(host.Click("OkButton"));
         Assert.Equal("Rounds", StandIn.Engine.ActiveSceneName);
         Assert.Equal(1, CommonValues.GameMode);
+
+        // Back on the Team screen seat 3, which no team holds, is off: the round has seats 1 and 2.
+        host.Load("Team");
+        Assert.True(host.Click("OkButton"));
+        Tap(1, "C");
+        Assert.True(host.Click("OkButton"));
+        Tap(1, "C");
+        RunUntil(() => Now == State.PLAY);
+        Assert.Equal(new[] { 1, 2 }, CommonValues.PlayerParameterArray.Where(p => p.state == 1).Select(p => p.index));
         NoExceptions();
     }
 
@@ -338,12 +363,14 @@ public class MatchTests : Game
         host.Button(true, 1, "Z");
         host.Run(150);
         Assert.Equal("MainMenu", StandIn.Engine.ActiveSceneName);
+        Assert.Equal(State.MENU, Now);
 
         touch = true;
         StartMatch("Single", null, "Player2", "Player2");
         Assert.True(host.Touch("MainMenuTouch", true));
         host.Run(150);
         Assert.Equal("MainMenu", StandIn.Engine.ActiveSceneName);
+        Assert.Equal(State.MENU, Now);
         NoExceptions();
     }
 }

@@ -62,6 +62,7 @@ public class WorldTests : Game
         host.Button(true, 1, "Z");
         host.Run(150);
         Assert.Equal("World", Engine.ActiveSceneName);
+        Assert.Equal(CommonValues.State.MENU, CommonValues.getGameState());
         Assert.False(NetworkManager.Singleton.IsHost);
         Assert.True(LobbyService.Instance.GetLobbyAsync(lobby.Id).IsFaulted);
         NoExceptions();
@@ -117,6 +118,7 @@ public class WorldTests : Game
         host.Button(true, 1, "Z");
         host.Run(150);
         Assert.Equal("World", Engine.ActiveSceneName);
+        Assert.Equal(CommonValues.State.MENU, CommonValues.getGameState());
         Assert.Null(Netcode.netcodeLobby);
         Assert.Single(LobbyOf(lobbyId).Players);
         Assert.Single(Engine.Exceptions);

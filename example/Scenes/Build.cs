@@ -85,14 +85,16 @@ public static partial class Scenes
     }
 
     /// <summary>The English (0) and German (1) info overlays with their "Info" and "Confirm" texts;
-    /// the screen's controller shows the one it needs.</summary>
+    /// the screen's controller shows the one it needs. The Confirm text shakes (its animator's
+    /// TextShaking state).</summary>
     internal static GameObject[] Overlays(Transform parent)
     {
         GameObject[] overlays = { Ui("InfoPanelEnglish", parent, false), Ui("InfoPanelGerman", parent, false) };
         foreach (GameObject overlay in overlays)
         {
             Label("Info", overlay.transform);
-            Label("Confirm", overlay.transform);
+            Animator shaking = Label("Confirm", overlay.transform).gameObject.AddComponent<Animator>();
+            Engine.AddAnimatorState(shaking, "TextShaking", 0f, null, new TextShaking());
         }
         return overlays;
     }

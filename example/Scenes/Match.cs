@@ -19,6 +19,7 @@ public static partial class Scenes
             return select.ClickButton;
         });
         OkAndBack(canvas, canvas.AddComponent<OkSingleButton>().ClickButton, canvas.AddComponent<BackSingleButton>().ClickButton);
+        Ui("SelectModeButton", canvas.transform).AddComponent<SelectModeButton>().modeArray = SpriteHolders("CirclMode", "TouchMode");
     }
 
     /// <summary>The team match's setup: each click on Player1..Player8 steps off, player of team 1..4,
@@ -35,6 +36,7 @@ public static partial class Scenes
             return select.ClickButton;
         });
         OkAndBack(canvas, canvas.AddComponent<OkTeamButton>().ClickButton, canvas.AddComponent<BackTeamButton>().ClickButton);
+        Ui("SelectModeButton", canvas.transform).AddComponent<SelectModeButton>().modeArray = SpriteHolders("CirclMode", "TouchMode");
     }
 
     /// <summary>Three rounds on the level the level mods give; OK starts the match.</summary>
@@ -105,6 +107,9 @@ public static partial class Scenes
         Button next = Btn("ContinueButton", canvas.transform, null, "CONTINUE");
         next.onClick.AddListener(next.gameObject.AddComponent<ContinueButton>().ClickButton);
         Btn("MainMenuButton", canvas.transform, canvas.AddComponent<MainMenuButton>().ClickButton, "MAIN MENU");
+        // Main menu sets MENU a frame before the main menu loads; the currency bar then finds a
+        // ShopButton here, which in the menu can't be clicked.
+        Btn("ShopButton", canvas.transform).interactable = false;
     }
 
     /// <summary>Assets whose Image holds a sprite, one per name, as the slot buttons read them.</summary>

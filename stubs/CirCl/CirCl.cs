@@ -14,7 +14,9 @@ public static class CirCl
     private const int Buttons = 2;
 
     /// <summary>
-    /// Set by the game while the controllers drive the UI; the stand-in only keeps it.
+    /// Set by the game while the controllers drive the UI. While it is false (an info overlay
+    /// waits), a touch that begins on the screen reads as button C of the first player going down;
+    /// the host's touches last one frame, so each begins in the frame it is on the screen.
     /// </summary>
     public static bool uiControl;
 
@@ -35,7 +37,7 @@ public static class CirCl
 
     public static bool GetButtonDown(int player, int button)
     {
-        return InRange(player, button) && downFrame[player, button] == Time.frameCount;
+        return InRange(player, button) && (downFrame[player, button] == Time.frameCount || (player == 0 && button == 0 && !uiControl && Input.touchCount > 0));
     }
 
     public static bool GetButtonUp(int player, int button)

@@ -239,6 +239,21 @@ namespace StandIn
             }
         }
 
+        /// <summary>Runs a handler of the game's that the host calls for a typed command (a button's
+        /// onClick, an input field's change, a touch), as the engine's event system would: an
+        /// exception it throws is reported like one from a message.</summary>
+        public static void Handle(Action handler, string where)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Report(e, where);
+            }
+        }
+
         internal static void Report(Exception e, string where)
         {
             Console.Error.WriteLine("Exception in " + where + ": " + e);
