@@ -107,8 +107,8 @@ public static partial class Scenes
         Button next = Btn("ContinueButton", canvas.transform, null, "CONTINUE");
         next.onClick.AddListener(next.gameObject.AddComponent<ContinueButton>().ClickButton);
         Btn("MainMenuButton", canvas.transform, canvas.AddComponent<MainMenuButton>().ClickButton, "MAIN MENU");
-        // Main menu sets MENU a frame before the main menu loads; the currency bar then finds a
-        // ShopButton here, which in the menu can't be clicked.
+        // MainMenuButton sets MENU in the frame before the main menu loads; in that frame the
+        // currency bar looks for a ShopButton here. As in the menu, it can't be clicked.
         Btn("ShopButton", canvas.transform).interactable = false;
     }
 
