@@ -69,10 +69,10 @@ public class ArcadePlayerManager : MonoBehaviour
                 // two active players both are 0 and no swap can happen.
                 int iP1 = randomGenerator.Next(0, CommonValues.NumberOfActivePlayers);
                 int iP2 = randomGenerator.Next(0, CommonValues.NumberOfActivePlayers);
-                // A draw of the same player, or one made while a swap is still running, is
-                // dropped. The timer has already been reset, so the next try waits a full new
-                // interval.
-                if ((iP1 != iP2) && !changePosition)
+                // A draw of the same player, one made while a swap is still running, or one made
+                // outside PLAY, is dropped. The timer has already been reset, so the next try
+                // waits a full new interval.
+                if ((iP1 != iP2) && !changePosition && CommonValues.getGameState() == CommonValues.State.PLAY)
                 {
                     
                     changePosition = true;

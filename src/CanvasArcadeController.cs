@@ -283,7 +283,8 @@ public class CanvasArcadeController : MonoBehaviour {
 	{
 		// Parameters must be set before the load, because the next scene reads them from
 		// CommonValues.
-		if (CommonValues.bSceneInfoArray[13])
+		// OK does nothing while no level is selected.
+		if (CommonValues.bSceneInfoArray[13] && CommonValues.sArcadeActiveList.Count > 0)
 		{
             SetArcadeParameter();
             CommonValues.GameMode = 1;

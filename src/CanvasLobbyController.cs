@@ -16,6 +16,7 @@ public class CanvasLobbyController : MonoBehaviour
 
     private AudioManager audioManager;
     private NetcodeManager netcodeManager;
+    private bool okButtonSelected;
 
     void Awake()
     {
@@ -118,13 +119,17 @@ public class CanvasLobbyController : MonoBehaviour
                         if (netcodeManager.netcodeLobby.Players[i].Data["Mode"].Value == "1")
                             selectLobbyButton[i].PlayerButtonImage.sprite = selectLobbyButton[i].oPlayerModeArray[1].GetComponent<Image>().sprite;
 
-        // Runs every frame, so the host's OK button is kept enabled and selected regardless of the
-        // player count.
+        // Runs every frame, so the host's OK button is kept enabled regardless of the player
+        // count; it is selected once, so that focus can move on to other buttons.
         if (netcodeManager.netcodeLobby != null)
             if (netcodeManager.isLobbyHost)
             {
                 okButton.GetComponent<Button>().interactable = true;
-                okButton.GetComponent<Button>().Select();
+                if (!okButtonSelected)
+                {
+                    okButton.GetComponent<Button>().Select();
+                    okButtonSelected = true;
+                }
                 okButton.GetComponent<Button>().gameObject.SetActive(true);
             }
 

@@ -66,8 +66,8 @@ public class CanvasTeamController : MonoBehaviour
         {
             if (!CommonValues.bPopUpActive)
             {
-                // Any screen touch also dismisses the overlay here, but this path leaves
-                // CirCl.uiControl unchanged.
+                // Any screen touch also dismisses the overlay here and returns CirCl input to the
+                // UI.
                 if (Input.touchCount > 0)
                 {
                     for (int j = 0; j < canvasObjectArray.Length; j++)
@@ -76,6 +76,7 @@ public class CanvasTeamController : MonoBehaviour
                     }
                     audioManager.playMaskDisapear();
                     CommonValues.bSceneInfoArray[3] = true;
+                    CirCl.uiControl = true;
                 }
                 // Button 0 of any player slot up to MaxNumberOfPlayers dismisses the overlay and
                 // returns CirCl input to the UI.

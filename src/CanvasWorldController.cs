@@ -149,7 +149,7 @@ public class CanvasWorldController : MonoBehaviour
             CommonValues.sGameItem = "World";
             CommonValues.GameMode = 3;
             CommonValues.iGameItem = Convert.ToInt32(oNumber);
-            if (CommonValues.bSceneInfoArray[15])
+            if (CommonValues.bSceneInfoArray[15] && !isCoroutineStarted)
             {
                 isCoroutineStarted = true;
                 StartCoroutine(delayedSceneChange(oNumber));

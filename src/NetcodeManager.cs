@@ -246,7 +246,7 @@ public class NetcodeManager : MonoBehaviour
             {
                 if (lobby.Name == lobby_name)
                 {
-                    netcodeLobby = await Lobbies.Instance.JoinLobbyByIdAsync(lobby.Id);
+                    netcodeLobby = await Lobbies.Instance.JoinLobbyByIdAsync(lobby.Id, new JoinLobbyByIdOptions { Player = netcodePlayer });
                     Debug.Log("Joined Lobby: " + lobby.Name);
 
                     isLobbyClient = true;
@@ -264,7 +264,7 @@ public class NetcodeManager : MonoBehaviour
     {
         try
         {
-            netcodeLobby = await Lobbies.Instance.JoinLobbyByCodeAsync(lobby_code);
+            netcodeLobby = await Lobbies.Instance.JoinLobbyByCodeAsync(lobby_code, new JoinLobbyByCodeOptions { Player = netcodePlayer });
             Debug.Log("Joined Lobby: " + netcodeLobby.Name);
 
             isLobbyClient = true;
@@ -282,9 +282,11 @@ public class NetcodeManager : MonoBehaviour
         {
             try
             {
-                // The client flag is cleared before the request, so polling stops even if removal
-                // fails. netcodeLobby still holds the old lobby afterwards.
+                // The client flags are cleared before the request, so polling stops even if
+                // removal fails, and the relay of a lobby joined later is joined too. netcodeLobby
+                // still holds the old lobby afterwards.
                 isLobbyClient = false;
+                joinRelayOnce = false;
                 await LobbyService.Instance.RemovePlayerAsync(netcodeLobby.Id, AuthenticationService.Instance.PlayerId);
             }
             catch (LobbyServiceException e)
@@ -298,11 +300,18 @@ public class NetcodeManager : MonoBehaviour
     {
         // Only the lobby host may delete it. netcodeLobby is kept, so its name and id can still be
         // logged after deletion.
-        if (netcodeLobby != null && netcodeLobby.HostId.Equals(netcodePlayer.Id))
+        if (netcodeLobby != null && netcodeLobby.HostId == netcodePlayer.Id)
         {
-            isLobbyHost = false;
-            await LobbyService.Instance.DeleteLobbyAsync(netcodeLobby.Id);
-            Debug.Log("Deleted lobby " + netcodeLobby.Name + " (" + netcodeLobby.Id + ")");
+            try
+            {
+                isLobbyHost = false;
+                await LobbyService.Instance.DeleteLobbyAsync(netcodeLobby.Id);
+                Debug.Log("Deleted lobby " + netcodeLobby.Name + " (" + netcodeLobby.Id + ")");
+            }
+            catch (LobbyServiceException e)
+            {
+                Debug.Log(e);
+            }
         }
     }
 
@@ -319,10 +328,17 @@ public class NetcodeManager : MonoBehaviour
                     // Reset to 8 seconds before the awaits, so the next Update does not fire
                     // another heartbeat while this one is still running.
                     heartbeatLobbyTimer = 8f;
-                    await LobbyService.Instance.SendHeartbeatPingAsync(netcodeLobby.Id);
-                    // The host refreshes its lobby copy on each heartbeat, so Players and Data
-                    // reflect joins and leaves roughly every 8 seconds.
-                    netcodeLobby = await LobbyService.Instance.GetLobbyAsync(netcodeLobby.Id);
+                    try
+                    {
+                        await LobbyService.Instance.SendHeartbeatPingAsync(netcodeLobby.Id);
+                        // The host refreshes its lobby copy on each heartbeat, so Players and Data
+                        // reflect joins and leaves roughly every 8 seconds.
+                        netcodeLobby = await LobbyService.Instance.GetLobbyAsync(netcodeLobby.Id);
+                    }
+                    catch (LobbyServiceException e)
+                    {
+                        Debug.Log(e);
+                    }
                 }
             }
         }
@@ -342,7 +358,15 @@ public class NetcodeManager : MonoBehaviour
                     // lobby fetches.
                     pollingLobbyTimer = 5f;
 
-                    netcodeLobby = await LobbyService.Instance.GetLobbyAsync(netcodeLobby.Id);
+                    try
+                    {
+                        netcodeLobby = await LobbyService.Instance.GetLobbyAsync(netcodeLobby.Id);
+                    }
+                    catch (LobbyServiceException e)
+                    {
+                        Debug.Log(e);
+                        return;
+                    }
 
                     if(joinRelayOnce == false)
                     {
@@ -406,8 +430,10 @@ public class NetcodeManager : MonoBehaviour
                 // As on the host, the transport has to hold the relay data before StartClient.
                 NetworkManager.Singleton.StartClient();
             }
-            catch (LobbyServiceException e)
+            catch (RelayServiceException e)
             {
+                // A later poll that still reads "JoinRelay" tries again.
+                joinRelayOnce = false;
                 Debug.Log(e);
             }
         }

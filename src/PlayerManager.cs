@@ -75,8 +75,9 @@ public class PlayerManager : MonoBehaviour
                 int player2Index = randomGenerator.Next(0, CommonValues.NumberOfActivePlayers);
 
                 // changePosition blocks a new swap for the coroutine's 6 s, and the game stays in
-                // BREAK for that time.
-                if ((player1Index != player2Index) && !changePosition)
+                // BREAK for that time. A draw outside PLAY (before the round starts or after it
+                // ends) is dropped.
+                if ((player1Index != player2Index) && !changePosition && CommonValues.getGameState() == CommonValues.State.PLAY)
                 {
                     changePosition = true;
                     CommonValues.setGameState(CommonValues.State.BREAK);

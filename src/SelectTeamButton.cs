@@ -120,8 +120,8 @@ public class SelectTeamButton : MonoBehaviour
                             }
                         }
 
-                        // Here the sprite index is the team number, from 0 to 4.
-                        PlayerButtonImage.sprite = oPlayerModeArray[PlayerTeam].GetComponent<Image>().sprite;
+                        // As with a click, the sprite is indexed by SelectCounter.
+                        PlayerButtonImage.sprite = oPlayerModeArray[SelectCounter].GetComponent<Image>().sprite;
                         CommonValues.PlayerParameterArray[PlayerIndex - 1].mode = PlayerMode;
                         CommonValues.PlayerParameterArray[PlayerIndex - 1].team = PlayerTeam;
                     }

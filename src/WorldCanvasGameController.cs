@@ -22,6 +22,11 @@ public class WorldCanvasGameController : MonoBehaviour
 
         timeExitText = GameObject.Find("MainMenuText").GetComponent<Text>();
 
+        for (int i = 0; i < canvasObjectArray.Length; i++)
+        {
+            canvasObjectArray[i].gameObject.SetActive(false);
+        }
+
         if (!CommonValues.bSceneInfoArray[16])
         {
             audioManager.playGameInfoApear();
@@ -54,11 +59,6 @@ public class WorldCanvasGameController : MonoBehaviour
             {
                 canvasObjectArray[i].gameObject.SetActive(false);
             }
-        }
-
-        for (int i = 0; i < canvasObjectArray.Length; i++)
-        {
-            canvasObjectArray[i].gameObject.SetActive(false);
         }
 
         if (CommonValues.bGermanLanguage)

@@ -120,7 +120,7 @@ public class WorldGameManager : NetworkBehaviour
     {
         // While the lobby State reads "Play", the state is forced to PLAY every physics step and
         // the end-of-round check is skipped. The "State" key must be present in the lobby data.
-        if (netcodeManager.netcodeLobby.Data["State"].Value == "Play")
+        if (netcodeManager.netcodeLobby != null && netcodeManager.netcodeLobby.Data["State"].Value == "Play")
         {
             CommonValues.setGameState(CommonValues.State.PLAY);
             return;

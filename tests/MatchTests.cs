@@ -228,7 +228,13 @@ public class MatchTests : Game
         Assert.Equal(1, CommonValues.GameMode);
 
         // Back on the Team screen seat 3, which no team holds, is off: the round has seats 1 and 2.
+        // Six presses of seat 2's C make it a COM of team 2, shown as one.
         host.Load("Team");
+        for (int press = 0; press < 6; press++)
+        {
+            Tap(2, "C");
+        }
+        Assert.Equal("ComTeam2", GameObject.Find("Player2").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.True(host.Click("OkButton"));
         Tap(1, "C");
         Assert.True(host.Click("OkButton"));
@@ -270,6 +276,9 @@ public class MatchTests : Game
             RunUntil(() => CommonValues.iLouiseRounds == laps + 1, 1500);
             hold(true);
             Assert.True(Swung(1));
+            // In the lap after a sit-out, holding too long sits out again.
+            host.Run(25);
+            Assert.True(AtRest(1));
             hold(false);
             NoExceptions();
         }
@@ -316,6 +325,17 @@ public class MatchTests : Game
     }
 
     [Fact]
+    public void OnTheMeadowAPlayerOutShowsNoCoin()
+    {
+        // The meadow level shows coin slots 2 to 4 of four.
+        StartMatch("Single", () => { CommonValues.iLevelModStateArray[0] = 1; CommonValues.iLevelModStateArray[3] = 0; }, "Player2", "Player2");
+        RunUntil(() => Now == State.GAMEOVER);
+        int fallen = CommonValues.PlayerParameterArray[0].state == 0 ? 1 : 2;
+        Assert.All(Seat(fallen).GetComponent<PlayerHealth>().activeCoinArray, coin => Assert.False(coin.activeSelf));
+        NoExceptions();
+    }
+
+    [Fact]
     public void TwoPlayersSwapPlacesAndControllers()
     {
         StartMatch("Single", () => CommonValues.iPlayerModStateArray[5] = 0, "Player2", "Player3", "Player4");
@@ -333,6 +353,32 @@ public class MatchTests : Game
         host.Button(true, moved[1], "Z");
         Assert.True(Swung(moved[0]));
         Assert.True(AtRest(moved[1]));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void NoPlacesSwapAfterTheRoundEnds()
+    {
+        // Seats 1 to 3 play for team 1, seat 4 for team 2. In each round team 2 falls off the table
+        // two seconds before the first swap is due, 20 s after the round's scene loads; three
+        // team 1 players are left to swap.
+        StartMatch("Team", () => CommonValues.iPlayerModStateArray[5] = 0, Enumerable.Repeat("Player2", 5).Concat(Enumerable.Repeat("Player3", 5)).Concat(Enumerable.Repeat("Player4", 6)).ToArray());
+        for (int round = 1; round <= 3; round++)
+        {
+            if (round > 1)
+            {
+                Assert.True(host.Click("ContinueButton"));
+            }
+            host.Run(900);
+            foreach (GameObject coin in Seat(4).GetComponent<PlayerHealth>().activeCoinArray)
+            {
+                coin.transform.position += Vector3.down * 2f;
+            }
+            RunUntil(() => Now == State.GAMEOVER, 10);
+            host.Run(150);
+            Assert.Equal(State.GAMEOVER, Now);
+            RunToScoreList();
+        }
         NoExceptions();
     }
 

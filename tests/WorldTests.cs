@@ -29,9 +29,13 @@ public class WorldTests : Game
         CommonValues.iLouiseModStateArray[2] = 0; // the Louise mod "comes and goes", as if bought
         host.Load("World");
         Dismiss();
+        // A second click while the first is at work makes no second lobby.
+        Assert.True(host.Click("Circle3"));
         Assert.True(host.Click("Circle3"));
         host.Run(60);
         Assert.Equal("Lobby", Engine.ActiveSceneName);
+        Netcode.ListLobbies();
+        Assert.Single(Netcode.netcodeLobbyList.Results);
         Lobby lobby = Netcode.netcodeLobby;
         Assert.Equal("CIRCLE-3", lobby.Name);
         Assert.Equal("Player", GameObject.Find("Player1").GetComponent<Image>().sprite.name);
@@ -77,20 +81,25 @@ public class WorldTests : Game
         Assert.Equal("WAIT UNTIL THE GAME STARTS", host.TextOf("InfoPanelEnglish/Info"));
         Lobby lobby = LobbyOf(lobbyId);
         Assert.Equal(AuthenticationService.Instance.PlayerId, lobby.Players[1].Id);
+        Assert.Equal("BEN", lobby.Players[1].Data["Name"].Value);
         Assert.Equal("1", lobby.Players[1].Data["Mode"].Value);
         Assert.Equal("Player", GameObject.Find("Player2").GetComponent<Image>().sprite.name);
 
+        // The lobby's hint was not closed, so the round shows it.
         StartGame(lobbyId);
-        string code = null;
-        AsAnna(() => code = RelayService.Instance.GetJoinCodeAsync(RelayService.Instance.CreateAllocationAsync(8).Result.AllocationId).Result);
-        SetLobby(lobbyId, "JoinRelay", code);
+        Assert.Equal("PRESS \"C\" TO CONTINUE", host.TextOf("InfoPanelEnglish/Confirm"));
+        SetLobby(lobbyId, "JoinRelay", AnnasRelayCode());
         Assert.True(RunUntil(() => NetworkManager.Singleton.IsClient, 300));
         Assert.False(NetworkManager.Singleton.IsHost);
+
+        // ANNA deletes the lobby: the client's polls that find no lobby are logged.
+        AsAnna(() => LobbyService.Instance.DeleteLobbyAsync(lobbyId).Wait());
+        host.Run(300);
         NoExceptions();
     }
 
     [Fact]
-    public void AFullLobbyAndAnUnknownRelayCodeAreLoggedAndAClientLeaves()
+    public void AFullLobbyAndAnUnknownRelayCodeAreLoggedAndAClientLeavesAndComesBack()
     {
         StartOnline();
         AnnasLobby("CIRCLE-1", 1);
@@ -104,15 +113,16 @@ public class WorldTests : Game
         Assert.Equal("World", Engine.ActiveSceneName);
         NoExceptions();
 
+        // An unknown relay code is logged; a later poll joins the relay of the code that follows.
         Assert.True(host.Click("Circle2"));
         host.Run(60);
         StartGame(lobbyId);
         SetLobby(lobbyId, "JoinRelay", "NOCODE");
-        Assert.True(RunUntil(() => Engine.Exceptions.Count > 0, 300));
-        Assert.IsType<RelayServiceException>(Assert.Single(Engine.Exceptions));
-        host.Run(10);
+        host.Run(300);
         Assert.Equal("WorldGame", Engine.ActiveSceneName);
         Assert.False(NetworkManager.Singleton.IsClient);
+        SetLobby(lobbyId, "JoinRelay", AnnasRelayCode());
+        Assert.True(RunUntil(() => NetworkManager.Singleton.IsClient, 300));
 
         host.Button(true, 1, "C");
         host.Button(true, 1, "Z");
@@ -121,7 +131,17 @@ public class WorldTests : Game
         Assert.Equal(CommonValues.State.MENU, CommonValues.getGameState());
         Assert.Null(Netcode.netcodeLobby);
         Assert.Single(LobbyOf(lobbyId).Players);
-        Assert.Single(Engine.Exceptions);
+
+        // Back in the lobby for ANNA's next game, the client joins its relay too.
+        host.Button(false, 1, "C");
+        host.Button(false, 1, "Z");
+        SetLobby(lobbyId, "JoinLobby", "0");
+        Assert.True(host.Click("Circle2"));
+        host.Run(60);
+        StartGame(lobbyId);
+        SetLobby(lobbyId, "JoinRelay", AnnasRelayCode());
+        Assert.True(RunUntil(() => NetworkManager.Singleton.IsClient, 300));
+        NoExceptions();
     }
 
     /// <summary>World, its overlay away, a click on the circle; the lobby screen opens.</summary>
@@ -160,6 +180,14 @@ public class WorldTests : Game
             Data = LobbyData("JoinLobby", "0")
         }).Result.Id);
         return id;
+    }
+
+    /// <summary>The join code of a relay allocation ANNA makes.</summary>
+    private static string AnnasRelayCode()
+    {
+        string code = null;
+        AsAnna(() => code = RelayService.Instance.GetJoinCodeAsync(RelayService.Instance.CreateAllocationAsync(8).Result.AllocationId).Result);
+        return code;
     }
 
     private static Lobby LobbyOf(string lobbyId) => LobbyService.Instance.GetLobbyAsync(lobbyId).Result;

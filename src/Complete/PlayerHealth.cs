@@ -216,13 +216,14 @@ namespace Complete
             {
                 if (playerId == player_id && playerHealth > 0 && colliderDebounceTime < 0f)
                 {
-                    // The decremented health becomes the index of the coin to hide, so coins
-                    // disappear from the highest slot down.
+                    // The decremented health becomes the index of the coin to hide (one slot
+                    // higher on level 3, which shows slots 1 to 3), so coins disappear from the
+                    // highest slot down.
                     playerHealth--;
                     colliderDebounceTime = 1f;
                     CommonValues.PlayerParameterArray[playerId - 1].lives = playerHealth;
 
-                    activeCoinArray[playerHealth].gameObject.SetActive(false);
+                    activeCoinArray[CommonValues.GameLevel == 3 ? playerHealth + 1 : playerHealth].gameObject.SetActive(false);
 
                     if (!audioArray[1].isPlaying)
                     {

@@ -394,8 +394,8 @@ namespace Complete
                     sitOutTime=0.5f;
                 }
             }
-            // Checked even when the player is not sitting out; it also restores sitOutTime.
-            if(currentLouiseRounds+1==CommonValues.iLouiseRounds)
+            // The sit-out lifts one lap after it began; this also restores sitOutTime.
+            if(sitOut && currentLouiseRounds+1==CommonValues.iLouiseRounds)
             {
                 sitOut   =false;
                 sitOutTime=0.5f;
@@ -509,7 +509,7 @@ namespace Complete
                     sitOutTime         =0.5f;
                 }
             }
-            if(currentLouiseRounds+1==CommonValues.iLouiseRounds)
+            if(sitOut && currentLouiseRounds+1==CommonValues.iLouiseRounds)
             {
                 sitOut                 =false;
                 sitOutTime             =0.5f;

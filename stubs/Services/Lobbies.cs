@@ -112,6 +112,16 @@ namespace Unity.Services.Lobbies.Models
         public Dictionary<string, DataObject> Data { get; set; }
     }
 
+    public class JoinLobbyByIdOptions
+    {
+        public Player Player { get; set; }
+    }
+
+    public class JoinLobbyByCodeOptions
+    {
+        public Player Player { get; set; }
+    }
+
     public class UpdateLobbyOptions
     {
         public Dictionary<string, DataObject> Data { get; set; }
@@ -187,12 +197,12 @@ namespace Unity.Services.Lobbies
             return Task.FromResult(new QueryResponse { Results = lobbies.ConvertAll(lobby => lobby.Copy()) });
         }
 
-        public Task<Lobby> JoinLobbyByIdAsync(string lobbyId)
+        public Task<Lobby> JoinLobbyByIdAsync(string lobbyId, JoinLobbyByIdOptions options = null)
         {
-            return Answer(() => Join(FindById(lobbyId)));
+            return Answer(() => Join(FindById(lobbyId), options?.Player));
         }
 
-        public Task<Lobby> JoinLobbyByCodeAsync(string lobbyCode)
+        public Task<Lobby> JoinLobbyByCodeAsync(string lobbyCode, JoinLobbyByCodeOptions options = null)
         {
             return Answer(() =>
             {
@@ -201,7 +211,7 @@ namespace Unity.Services.Lobbies
                 {
                     throw new LobbyServiceException(404, "No lobby has the code " + lobbyCode + ".");
                 }
-                return Join(lobby);
+                return Join(lobby, options?.Player);
             });
         }
 
@@ -300,7 +310,11 @@ namespace Unity.Services.Lobbies
             }
         }
 
-        private Lobby Join(Lobby lobby)
+        /// <summary>
+        /// The caller joins with the given player's data; without a player it has no data until it
+        /// is updated.
+        /// </summary>
+        private Lobby Join(Lobby lobby, Player player)
         {
             string playerId = SignedInPlayerId();
             if (lobby.Players.Exists(p => p.Id == playerId))
@@ -311,8 +325,9 @@ namespace Unity.Services.Lobbies
             {
                 throw new LobbyServiceException(409, "The lobby is full.");
             }
-            // Joined without options, as the game joins: the player has no data until it is updated.
-            lobby.Players.Add(new Player(playerId));
+            Player joined = player != null ? player.Copy() : new Player();
+            joined.Id = playerId;
+            lobby.Players.Add(joined);
             return lobby;
         }
 
