@@ -53,16 +53,16 @@ public class TouchSupport : MonoBehaviour
             if (CommonValues.GameMode == 2) {
 				// In game mode 2 the button takes its team's colour. The team number is 1-based
 				// and is used as an index into the player array, so team 2 uses player 2's colour.
-				float r = ((float)CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.r);
-				float g = ((float)CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.g);
-				float b = ((float)CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.b);
+				float r = CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.r;
+				float g = CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.g;
+				float b = CommonValues.PlayerParameterArray [CommonValues.PlayerParameterArray [playerId - 1].team - 1].color.b;
                 // Alpha 0.4 keeps the player colour translucent over the playfield.
                 float a = 0.4f;
                 this.gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (r, g, b, a);
             } else {
-				float r = ((float)CommonValues.PlayerParameterArray [playerId - 1].color.r);
-				float g = ((float)CommonValues.PlayerParameterArray [playerId - 1].color.g);
-				float b = ((float)CommonValues.PlayerParameterArray [playerId - 1].color.b);
+				float r = CommonValues.PlayerParameterArray [playerId - 1].color.r;
+				float g = CommonValues.PlayerParameterArray [playerId - 1].color.g;
+				float b = CommonValues.PlayerParameterArray [playerId - 1].color.b;
                 float a = 0.4f;
                 this.gameObject.GetComponent<UnityEngine.UI.Image> ().color = new Color (r, g, b, a);
             }

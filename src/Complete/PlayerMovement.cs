@@ -120,9 +120,9 @@ namespace Complete
             armObject                      =GetComponent<Player>().playerArmArray [CommonValues.GameLevel];
             baseObject                     =GetComponent<Player>().playerBaseArray[CommonValues.GameLevel];
             audioArray                     =GetComponents<AudioSource>();
-            playerState                    =(UnityEngine.UI.Text  )playerCanvas.transform.Find("State").      GetComponent<Text  >();
-                    hitSlider              =(UnityEngine.UI.Slider)playerCanvas.transform.Find("HitSlider").  GetComponent<Slider>();
-                    hitSliderImage         =(UnityEngine.UI.Image )hitSlider.    transform.Find("Fill Area"). transform.Find("Fill").GetComponent<Image >();
+            playerState                    =playerCanvas.transform.Find("State").      GetComponent<Text  >();
+                    hitSlider              =playerCanvas.transform.Find("HitSlider").  GetComponent<Slider>();
+                    hitSliderImage         =hitSlider.    transform.Find("Fill Area"). transform.Find("Fill").GetComponent<Image >();
                     sensorObject           =gameObject.transform.Find("PlayerSensor").gameObject;
                     sensorCollider         =sensorObject.GetComponent<BoxCollider>();
             if(CommonValues.GameMode==3)
