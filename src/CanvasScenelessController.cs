@@ -129,12 +129,12 @@ public class CanvasScenelessController : MonoBehaviour
     {
         // iEventSystemPlayer is zero-based and the axis names are one-based, e.g. 0 maps to
         // "P1_Horizontal".
-        int instance_id = CommonValues.iEventSystemPlayer + 1;
+        int player_number = CommonValues.iEventSystemPlayer + 1;
         eventSystemPlayer = GameObject.Find("EventSystem").gameObject.GetComponent<StandaloneInputModule>();
-        eventSystemPlayer.horizontalAxis = "P" + instance_id.ToString() + "_Horizontal";
-        eventSystemPlayer.verticalAxis = "P" + instance_id.ToString() + "_Vertical";
-        eventSystemPlayer.submitButton = "P" + instance_id.ToString() + "_Button1";
-        eventSystemPlayer.cancelButton = "P" + instance_id.ToString() + "_Button0";
+        eventSystemPlayer.horizontalAxis = "P" + player_number.ToString() + "_Horizontal";
+        eventSystemPlayer.verticalAxis = "P" + player_number.ToString() + "_Vertical";
+        eventSystemPlayer.submitButton = "P" + player_number.ToString() + "_Button1";
+        eventSystemPlayer.cancelButton = "P" + player_number.ToString() + "_Button0";
     }
 
 

@@ -118,10 +118,10 @@ public class OrbitCameraSystem : MonoBehaviour
     {
         // This is the figure's yaw measured from -Z, mapped into 0..360. For example, x=-1, z=0
         // gives 90, and x=1, z=0 gives -90+360=270.
-        Vector3 louseVec = new Vector3(louiseObject.transform.position.x, 0, louiseObject.transform.position.z);
-        float sign = (louseVec.x <= 0) ? 1 : -1;
+        Vector3 louiseVec = new Vector3(louiseObject.transform.position.x, 0, louiseObject.transform.position.z);
+        float sign = (louiseVec.x <= 0) ? 1 : -1;
         float nextBase = (sign >= 0) ? 0 : 360;
-        float louseAngle = (Vector3.Angle(louseVec, Vector3.back)) * sign + nextBase;
+        float louiseAngle = (Vector3.Angle(louiseVec, Vector3.back)) * sign + nextBase;
         Vector3 quartVec = new Vector3(35.0f, 0.0f, 0.0f);
         float playerViewSpan = 0.0f;
     
@@ -169,7 +169,7 @@ public class OrbitCameraSystem : MonoBehaviour
         }
         else
         {
-            quartVec.x = 35.0f; quartVec.y = louseAngle + louiseOffsetRot; quartVec.z = louseAngle + louiseOffsetRot;
+            quartVec.x = 35.0f; quartVec.y = louiseAngle + louiseOffsetRot; quartVec.z = louiseAngle + louiseOffsetRot;
         }
         Quaternion rotation = Quaternion.Euler(quartVec);
         // Inside FixedUpdate, Time.deltaTime is the fixed step. With a step of 0.02 s, the rig

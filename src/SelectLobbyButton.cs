@@ -19,11 +19,9 @@ public class SelectLobbyButton : MonoBehaviour
 
     void Awake()
     {
-        char[] LastLetter = this.name.ToCharArray();
-
         // The slot number is taken from the object's name; with several digits the last one wins,
         // so names like "Player3" map to slot 3.
-        foreach (char c in LastLetter)
+        foreach (char c in this.name.ToCharArray())
         {
             if (char.IsDigit(c))
             {

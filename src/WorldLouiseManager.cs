@@ -129,10 +129,10 @@ public class WorldLouiseManager : NetworkBehaviour
                     float[] fArrayVisibilityTime = {6, 12, 18};
                     float[] fArrayInvisibilityTime = {3, 6, 9};
                     // Next(0, 3) returns 0, 1 or 2, since the upper bound is exclusive.
-                    int iMsec = randomGenerator.Next(0, fArrayVisibilityTime.Length);
-                    int iMsec2 = randomGenerator.Next(0, fArrayInvisibilityTime.Length);
-                    visibilityTime = fArrayVisibilityTime[iMsec];
-                    invisibilityTime = fArrayInvisibilityTime[iMsec2];
+                    int iVisibilityTimeIndex = randomGenerator.Next(0, fArrayVisibilityTime.Length);
+                    int iInvisibilityTimeIndex = randomGenerator.Next(0, fArrayInvisibilityTime.Length);
+                    visibilityTime = fArrayVisibilityTime[iVisibilityTimeIndex];
+                    invisibilityTime = fArrayInvisibilityTime[iInvisibilityTimeIndex];
                 }
             }
         }

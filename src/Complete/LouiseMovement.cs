@@ -234,8 +234,8 @@ namespace Complete
                 audioArray[1].volume = 0.5f;
                 audioArray[1].Play();
 
-                Vector3 zeroVector = new Vector3(0, 100f, 0);
-                GetComponent<Rigidbody>().AddRelativeForce(zeroVector);
+                Vector3 upwardForce = new Vector3(0, 100f, 0);
+                GetComponent<Rigidbody>().AddRelativeForce(upwardForce);
             }
         }
     }

@@ -31,19 +31,19 @@ namespace Complete
             }
             if (Input.GetKey(KeyCode.A))
             {
-                var test                =new TouchSupport.touchEvent();
-                test.player_id          =playerMovement.playerId;
-                test.up                 =false;
-                test.down               =true;
-                gameObject.SendMessage("InputByTouchSupport",test);
+                var touchEvent          =new TouchSupport.touchEvent();
+                touchEvent.player_id    =playerMovement.playerId;
+                touchEvent.up           =false;
+                touchEvent.down         =true;
+                gameObject.SendMessage("InputByTouchSupport",touchEvent);
             }
             if (Input.GetKey(KeyCode.D))
             {
-                var test                =new TouchSupport.touchEvent();
-                test.player_id          =playerMovement.playerId;
-                test.up                 =false;
-                test.down               =false;
-                gameObject.SendMessage("InputByTouchSupport",test);
+                var touchEvent          =new TouchSupport.touchEvent();
+                touchEvent.player_id    =playerMovement.playerId;
+                touchEvent.up           =false;
+                touchEvent.down         =false;
+                gameObject.SendMessage("InputByTouchSupport",touchEvent);
             }
         }
     }
