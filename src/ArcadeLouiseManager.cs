@@ -48,7 +48,7 @@ public class ArcadeLouiseManager : MonoBehaviour
         if (CommonValues.getGameState() == CommonValues.State.PLAY)
         {
             // The cycle runs only while entry 2 of iLouiseModStateArray is 0.
-            if (CommonValues.iLouiseModStateArray[2] == 0)
+            if (CommonValues.iLouiseModStateArray[2] == CommonValues.LouiseModState.NoAppearance)
             {
                 visibilityTime -= Time.deltaTime;
 

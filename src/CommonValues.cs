@@ -86,7 +86,7 @@ public static class CommonValues
     public static string[] sPlayerNames = new string[] { "PLAYER 1", "PLAYER 2", "PLAYER 3", "PLAYER 4", "PLAYER 5", "PLAYER 6", "PLAYER 7", "PLAYER 8" };
     public static sPlayer[] PlayerParameterArray = createDefaultPlayers();
     public static sPlayer[] PlayerParameterArrayBuffer = createDefaultPlayers();
-    public static sTeam[] TeamParameterArray = new sTeam[4];
+    public static sTeam[] TeamParameterArray = new sTeam[MaxNumberOfTeams];
 
     /// <summary>
     /// 1 players, 2 teams, 3 online.
@@ -176,7 +176,7 @@ public static class CommonValues
 
     private static sPlayer[] createDefaultPlayers()
     {
-        sPlayer[] players = new sPlayer[8];
+        sPlayer[] players = new sPlayer[MaxNumberOfPlayers];
         for (int i = 0; i < players.Length; i++)
         {
             players[i].index = i + 1;

@@ -37,7 +37,7 @@ public class LouiseManager : MonoBehaviour
         if (CommonValues.getGameState() == CommonValues.State.PLAY)
         {
             // A nonzero value at index 2 freezes both timers and leaves the renderers as they are.
-            if (CommonValues.iLouiseModStateArray[2] == 0)
+            if (CommonValues.iLouiseModStateArray[2] == CommonValues.LouiseModState.NoAppearance)
             {
                 visibilityTime -= Time.deltaTime;
                 // Once visibilityTime runs out it stays at or below zero, so this branch runs

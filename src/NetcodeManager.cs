@@ -393,8 +393,8 @@ public class NetcodeManager : MonoBehaviour
         {
             try
             {
-                // The allocation is sized for 8 connections, matching maxPlayer.
-                Allocation serverAllocation = await RelayService.Instance.CreateAllocationAsync(8);
+                // The allocation is sized for maxPlayer connections.
+                Allocation serverAllocation = await RelayService.Instance.CreateAllocationAsync(maxPlayer);
 
                 relay_code = await RelayService.Instance.GetJoinCodeAsync(serverAllocation.AllocationId);
                 Debug.Log(relay_code);
