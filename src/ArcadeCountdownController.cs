@@ -10,8 +10,8 @@ public class ArcadeCountdownController : MonoBehaviour
     private AudioManager audioManagerComp;
 
     /// <summary>
-    /// Starts at 6 s, so the text reads sSceneInfo text from 4 to 5 s, "2" from 2 to 4 s and "1"
-    /// from 1 to 2 s.
+    /// Starts at 6 s, so the text reads sCanvasSuddenDeathText from 4 to 5 s, "2" from 2 to 4 s
+    /// and "1" from 1 to 2 s.
     /// </summary>
     private float fStartTime = 6.0f;
 

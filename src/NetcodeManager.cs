@@ -98,7 +98,7 @@ public class NetcodeManager : MonoBehaviour
                 // them.
                 netcodePlayer = new Player(AuthenticationService.Instance.PlayerId, data: new Dictionary<string, PlayerDataObject>());
                 netcodePlayer.Data.Add("Id", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
-                netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName)); ;
+                netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName));
                 netcodePlayer.Data.Add("Mode", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
                 netcodePlayer.Data.Add("State", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
 
@@ -125,7 +125,7 @@ public class NetcodeManager : MonoBehaviour
 
                     netcodePlayer = new Player(AuthenticationService.Instance.PlayerId, data: new Dictionary<string, PlayerDataObject>());
                     netcodePlayer.Data.Add("Id", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
-                    netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName)); ;
+                    netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName));
                     netcodePlayer.Data.Add("Mode", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
                     netcodePlayer.Data.Add("State", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
 
@@ -163,7 +163,7 @@ public class NetcodeManager : MonoBehaviour
 
                 netcodePlayer = new Player(AuthenticationService.Instance.PlayerId, data: new Dictionary<string, PlayerDataObject>());
                 netcodePlayer.Data.Add("Id", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
-                netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName)); ;
+                netcodePlayer.Data.Add("Name", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: loginName));
                 netcodePlayer.Data.Add("Mode", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
                 netcodePlayer.Data.Add("State", new PlayerDataObject(visibility: PlayerDataObject.VisibilityOptions.Member, value: "0"));
 

@@ -24,7 +24,6 @@ public class ScoreManager2 : MonoBehaviour
     private void Start()
     {
         int iCount = 0;
-        float fStdScore;
 
         if (CommonValues.GameMode == 1) // PLAYER MODE
         {
@@ -48,8 +47,6 @@ public class ScoreManager2 : MonoBehaviour
                             oActiveScoreArray[l].name = "PlayerScore" + i;
                             iCount++;
 
-                            fStdScore = CommonValues.PlayerParameterArray[l].score;
-
                             GameObject oPlayerName = oActiveScoreArray[l].transform.Find("PlayerText").gameObject;
                             GameObject oPlayerScore = oActiveScoreArray[l].transform.Find("PlayerScore").gameObject;
                             oPlayerName.GetComponent<Text>().color = CommonValues.PlayerParameterArray[l].color;
@@ -57,11 +54,11 @@ public class ScoreManager2 : MonoBehaviour
                             oPlayerName.GetComponent<Text>().text = CommonValues.PlayerParameterArray[l].score_ranking.ToString() + ". " + CommonValues.PlayerParameterArray[l].name;
                             if (!CommonValues.bGermanLanguage)
                             {
-                                oPlayerScore.GetComponent<Text>().text = "SCORE: " + fStdScore;
+                                oPlayerScore.GetComponent<Text>().text = "SCORE: " + CommonValues.PlayerParameterArray[l].score;
                             }
                             else
                             {
-                                oPlayerScore.GetComponent<Text>().text = "PUNKTE: " + fStdScore;
+                                oPlayerScore.GetComponent<Text>().text = "PUNKTE: " + CommonValues.PlayerParameterArray[l].score;
                             }
                         }
                     }

@@ -28,7 +28,7 @@ namespace Complete
                 }
             }
 
-            playerState.text = CommonValues.PlayerParameterArray[playerId - 1].name; ;
+            playerState.text = CommonValues.PlayerParameterArray[playerId - 1].name;
             if (CommonValues.GameMode == 2)
             {
                 // In mode 2 the label takes its team's colour, found through the one-based team
